@@ -645,6 +645,7 @@ public class MainMenuControl : MonoBehaviour {
 	}
 
 	public void UpdateLanguageLabel(){
+		languageLabel.text = Localization.language;
 	}
 
 	public void Mode1Select(){
