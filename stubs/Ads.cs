@@ -1,7 +1,8 @@
 // Stand-ins for the ad and dialog services, which are not rebuilt here: Unity Ads
 // (UnityEngine.Advertisements), the Android ad plug-in (GoogleMobileAd with the UnionAssets.FLE
-// dispatcher) and the Android dialog plug-in (EtceteraAndroid). Ads are ready and load at once
-// while the network is reachable; shown ads and dialogs are only logged.
+// dispatcher) and the Android dialog plug-in (EtceteraAndroid). A Unity Ads video is ready a second
+// after initializing and interstitials load at once, while the network is reachable; shown ads and
+// dialogs are only logged.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -17,8 +18,9 @@ namespace UnityEngine.Advertisements {
 	public static class Advertisement {
 		public static bool isSupported=true;
 		internal static bool initialized;
-		public static void Initialize(string gameId,bool testMode){ initialized=true; Debug.Log("Unity Ads initialized"); }
-		public static bool IsReady(){ return initialized && Application.internetReachability!=NetworkReachability.NotReachable; }
+		static float readyTime;
+		public static void Initialize(string gameId,bool testMode){ initialized=true; readyTime=Time.time+1; Debug.Log("Unity Ads initialized"); }
+		public static bool IsReady(){ return initialized && Time.time>=readyTime && Application.internetReachability!=NetworkReachability.NotReachable; }
 		public static void Show(string zoneId,ShowOptions options){
 			Debug.Log("Unity Ads video shown");
 			options.resultCallback(ShowResult.Finished);

@@ -26,6 +26,7 @@ public class PluginManagerTests : HostTest {
 		Assert.Equal(1, PlayerPrefs.GetInt("AdsEnabled"));
 		Assert.Equal(3, PlayerPrefs.GetInt("RewindCounter"));
 		Assert.Equal(-1, PlayerPrefs.GetInt("LastLoadedLevel"));
+		Host.Run(1.1f);
 		Assert.True(Advertisement.IsReady());
 		Assert.NotNull(GoogleMobileAd.controller);
 	}
@@ -100,8 +101,9 @@ public class PluginManagerTests : HostTest {
 		Assert.False(manager.AdAutoConnection());
 		Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
 		Assert.True(manager.AdAutoConnection());
-		Assert.True(Advertisement.IsReady());
 		Assert.False(manager.AdAutoConnection());
+		Host.Run(1.1f);
+		Assert.True(Advertisement.IsReady());
 		// With Unity Ads initialized, the network coming back makes an ad ready: nothing to report.
 		Application.internetReachability = NetworkReachability.NotReachable;
 		Assert.False(manager.AdAutoConnection());
