@@ -49,7 +49,6 @@ namespace UnityEngine {
 			}
 			return output;
 		}
-		public override string ToString(){ return "("+x+", "+y+", "+z+")"; }
 	}
 
 	public struct Quaternion {

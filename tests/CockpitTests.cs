@@ -50,11 +50,10 @@ public class CockpitTests : HostTest {
 
 		Touches(Finger(0, 1, -0.5f, TouchPhase.Began));
 		Host.Frame();
-		Touches(Finger(0, 1.4f, -0.5f, TouchPhase.Moved));
+		Touches(Finger(0, 1.65f, -0.5f, TouchPhase.Moved));
 		Host.Run(0.5f);
-		Touches(Finger(0, 1.4f, -0.5f, TouchPhase.Moved), Finger(1, -1.4f, -0.5f, TouchPhase.Began));
-		Host.Frame();
-		Touches(Finger(0, 1.4f, -0.5f, TouchPhase.Moved), Finger(1, -1.4f, -0.5f, TouchPhase.Stationary));
+		Assert.Equal(1, stick.GetValue(), 3);
+		Touches(Finger(1, -1.4f, -0.5f, TouchPhase.Began), Finger(0, 1.65f, -0.5f, TouchPhase.Moved));
 		Host.Run(0.5f);
 		Assert.Equal(0.5f, stick.GetValue(), 3);
 	}
