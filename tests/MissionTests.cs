@@ -119,26 +119,20 @@ public class MissionTests : HostTest {
 	}
 
 	[Fact]
-	public void TimeTriggerFiresTriggerTimeAfterItsFirstCall(){
+	public void TimeTriggerFiresTriggerTimeAfterItsFirstCallAndCodeControlledOnlyOnADirectCall(){
 		ToGame();
-		CheckPoint c = Scenes.levelData.checkPoints[0];
-		c.checkPointType = CheckPoint.CheckPointType.TimeTrigger;
-		c.triggerTime = 1;
+		CheckPoint timer = Scenes.levelData.checkPoints[0], code = Scenes.levelData.checkPoints[1];
+		timer.checkPointType = CheckPoint.CheckPointType.TimeTrigger;
+		timer.triggerTime = 1;
+		code.checkPointType = CheckPoint.CheckPointType.CodeControlled;
 		Host.Run(0.9f);
-		Assert.False(c.checkPointTriggered);
+		Assert.False(timer.checkPointTriggered);
 		Host.Run(0.2f);
-		Assert.True(c.checkPointTriggered);
-	}
-
-	[Fact]
-	public void CodeControlledFiresOnlyOnADirectCall(){
-		ToGame();
-		CheckPoint c = Scenes.levelData.checkPoints[0];
-		c.checkPointType = CheckPoint.CheckPointType.CodeControlled;
+		Assert.True(timer.checkPointTriggered);
 		Host.Run(1);
-		Assert.False(c.checkPointTriggered);
-		c.CheckPointTriggered();
-		Assert.True(c.checkPointTriggered);
+		Assert.False(code.checkPointTriggered);
+		code.CheckPointTriggered();
+		Assert.True(code.checkPointTriggered);
 	}
 
 	[Theory]
