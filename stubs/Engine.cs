@@ -124,11 +124,10 @@ namespace UnityEngine {
 		}
 	}
 
+	// Keeps its texture offsets; colours are not drawn, so nothing keeps them.
 	public class Material {
-		readonly Dictionary<string,Color> colors=new Dictionary<string,Color>();
 		readonly Dictionary<string,Vector2> offsets=new Dictionary<string,Vector2>();
-		public void SetColor(string name,Color color){ colors[name]=color; }
-		public Color GetColor(string name){ return colors[name]; }
+		public void SetColor(string name,Color color){}
 		public void SetTextureOffset(string name,Vector2 offset){ offsets[name]=offset; }
 		public Vector2 GetTextureOffset(string name){ Vector2 o; offsets.TryGetValue(name,out o); return o; }
 	}

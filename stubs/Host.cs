@@ -48,7 +48,7 @@ namespace UnityEngine {
 			Awaken();
 			foreach(MonoBehaviour b in Running()) if(b.awoken && !b.started){ b.started=true; Call(b,"Start",null); }
 			Triggers();
-			foreach(MonoBehaviour b in Running()) if(b.started && b.enabled && !b.destroyed) Call(b,"Update",null);
+			foreach(MonoBehaviour b in Running()) if(b.started && b.enabled) Call(b,"Update",null);
 			foreach(var i in invokes.Where(i => i.Item3<=Time.time).ToArray()){
 				invokes.Remove(i);
 				if(i.Item1) Call(i.Item1,i.Item2,null);

@@ -35,7 +35,7 @@ namespace UnityEngine {
 		// Critically damped spring towards target over roughly smoothTime seconds, never overshooting.
 		public static Vector3 SmoothDamp(Vector3 current,Vector3 target,ref Vector3 currentVelocity,float smoothTime){
 			float dt=Time.deltaTime;
-			float omega=2f/Mathf.Max(0.0001f,smoothTime);
+			float omega=2f/Math.Max(0.0001f,smoothTime);
 			float k=omega*dt;
 			float decay=1f/(1f+k+0.48f*k*k+0.235f*k*k*k);
 			Vector3 change=current-target;
@@ -83,7 +83,6 @@ namespace UnityEngine {
 		public const float Infinity=float.PositiveInfinity;
 		public static float Abs(float f){ return Math.Abs(f); }
 		public static float Sin(float f){ return (float)Math.Sin(f); }
-		public static float Max(float a,float b){ return Math.Max(a,b); }
 		public static float Clamp(float value,float min,float max){ return value<min ? min : value>max ? max : value; }
 		public static int Clamp(int value,int min,int max){ return value<min ? min : value>max ? max : value; }
 		// Rounds halves to the even number, as Unity does.

@@ -3,11 +3,6 @@ using UnityEngine;
 using Xunit;
 
 public class CockpitTests : HostTest {
-	public CockpitTests(){
-		Load("Game");
-		Host.Frame();
-	}
-
 	// A finger on the cockpit camera's view of the world point (x, y).
 	static Touch Finger(int id, float x, float y, TouchPhase phase){
 		float h = Scenes.uiCamera.orthographicSize, w = h * Screen.width / Screen.height;
@@ -16,8 +11,14 @@ public class CockpitTests : HostTest {
 
 	static void Touches(params Touch[] touches){ Input.touches = touches; }
 
+	static void Cockpit(){
+		Load("Game");
+		Host.Frame();
+	}
+
 	[Fact]
 	public void DraggingTheThrottleMovesItAlongTheTrackAndItStaysWhereLeft(){
+		Cockpit();
 		InputSlider throttle = Scenes.throttle;	// track at (-1.4, -0.5), swing 0.5
 		Touches(Finger(0, -1.4f, -0.5f, TouchPhase.Began));
 		Host.Frame();
@@ -38,6 +39,7 @@ public class CockpitTests : HostTest {
 
 	[Fact]
 	public void TheStickSpringsBackWhenReleasedOrWhenAnotherUIColliderIsTouched(){
+		Cockpit();
 		InputSlider stick = Scenes.stick;	// track at (1, -0.5), swing 0.5
 		Touches(Finger(0, 1, -0.5f, TouchPhase.Began));
 		Host.Frame();
@@ -60,6 +62,7 @@ public class CockpitTests : HostTest {
 
 	[Fact]
 	public void SetValueMovesTheHandleOverTimeAndSetValueInstantAtOnce(){
+		Cockpit();
 		InputSlider throttle = Scenes.throttle;
 		throttle.SetValueInstant(0.25f);
 		Assert.Equal(-0.25f, throttle.sliderHolder.localPosition.y, 3);
@@ -74,8 +77,6 @@ public class CockpitTests : HostTest {
 	[InlineData(true)]
 	[InlineData(false)]
 	public void FirstGyroInputIsKeptAndLaterCopiesDestroyThemselves(bool supportsGyroscope){
-		Host.Reset();
-		Scenes.Register();
 		SystemInfo.supportsGyroscope = supportsGyroscope;
 		Load("Game");
 		GyroInput first = GyroInput.manager;
@@ -90,8 +91,6 @@ public class CockpitTests : HostTest {
 
 	[Fact]
 	public void GyroCalibratesAfterATenthOfASecondAndFollowsTheDevice(){
-		Host.Reset();
-		Scenes.Register();
 		Quaternion held = Quaternion.Euler(10, 20, 30);
 		Input.gyro.attitude = held;
 		Load("Game");
