@@ -66,10 +66,10 @@ public class InputSlider : MonoBehaviour {
 							}else if(sliderDirection==InputSliderDirection.Horizontal){
 								targetPosition=new Vector3(Mathf.Clamp(targetPosition.x,-swing,swing),sliderHolder.localPosition.y,sliderHolder.localPosition.z);
 							}	
-					}else{
+					}else if(thisTouchId==Input.touches[i].fingerId){
 						readInput=false;
-						// A touch hitting anything else releases the slider, even when it is a
-						// different finger.
+						// The owning finger hitting anything else releases the slider; other
+						// fingers on other controls leave it held.
 						thisTouchId=-100;
 					}
 			}

@@ -242,7 +242,7 @@ public class MainMenuControl : MonoBehaviour {
 
 		// ADS WITH UNITY
 		if(PluginManager.manager != null && !Advertisement.IsReady()){
-			if(Time.time > (lastReconnectedCheckTime+reconnectionCheckInterval)){
+			if(Time.unscaledTime > (lastReconnectedCheckTime+reconnectionCheckInterval)){
 				lastReconnectedCheckTime = Time.unscaledTime;
 				bool reconnectetFlag = PluginManager.manager.AdAutoConnection();
 				if(reconnectetFlag){
@@ -276,7 +276,7 @@ public class MainMenuControl : MonoBehaviour {
 			// On resume, this makes the next reconnect check due at once, and the 0.1 s interval
 			// keeps polling fast. It then eases back to 1 s at 0.25 per second, which takes about
 			// 3.6 s.
-			lastReconnectedCheckTime = Time.time-reconnectionCheckInterval;
+			lastReconnectedCheckTime = Time.unscaledTime-reconnectionCheckInterval;
 			reconnectionCheckInterval = 0.1f;
 		}
 	}
@@ -333,9 +333,10 @@ public class MainMenuControl : MonoBehaviour {
 		if(Advertisement.IsReady())
 		{
 			ShowOptions options = new ShowOptions();
-			// This stores the unlock and the last loaded chapter before loading, so the menu
-			// reopens on this chapter later.
+			// Only a finished ad stores the unlock and the last loaded chapter before loading, so
+			// the menu reopens on this chapter later.
 			options.resultCallback = result => {
+				if(result != ShowResult.Finished) return;
 				PlayerPrefs.SetInt("CH"+adUnlockChapNum+"FreeFlightLocked",0);
 				PlayerPrefs.SetInt("LastLoadedLevel",1);
 				PlayerPrefs.SetInt("LastLoadedChapter",adUnlockChapNum);

@@ -38,7 +38,7 @@ public class CockpitTests : HostTest {
 	}
 
 	[Fact]
-	public void TheStickSpringsBackWhenReleasedOrWhenAnotherUIColliderIsTouched(){
+	public void TheStickSpringsBackWhenReleasedOrWhenItsFingerReachesAnotherUICollider(){
 		Cockpit();
 		InputSlider stick = Scenes.stick;	// track at (1, -0.5), swing 0.5
 		Touches(Finger(0, 1, -0.5f, TouchPhase.Began));
@@ -56,6 +56,9 @@ public class CockpitTests : HostTest {
 		Host.Run(0.5f);
 		Assert.Equal(1, stick.GetValue(), 3);
 		Touches(Finger(1, -1.4f, -0.5f, TouchPhase.Began), Finger(0, 1.65f, -0.5f, TouchPhase.Moved));
+		Host.Run(0.5f);
+		Assert.Equal(1, stick.GetValue(), 3);
+		Touches(Finger(0, -1.4f, -0.5f, TouchPhase.Moved));
 		Host.Run(0.5f);
 		Assert.Equal(0.5f, stick.GetValue(), 3);
 	}
