@@ -9,7 +9,7 @@ public class GyroInput : MonoBehaviour {
 	Quaternion calibration = Quaternion.identity;
 	Quaternion baseOrientation = Quaternion.Euler(90,0,0);
 	Quaternion baseOrientationRotationFix = Quaternion.identity;
-	Quaternion referanceRotation = Quaternion.identity;
+	Quaternion referenceRotation = Quaternion.identity;
 	Quaternion calibrationRotation=Quaternion.identity;
 	bool debug=true;
 	void Awake(){
@@ -31,7 +31,7 @@ public class GyroInput : MonoBehaviour {
 	public Quaternion GetDeltaRotation () {
 		// Current attitude relative to the calibrated pose; returns identity while the device is
 		// held as it was at calibration.
-		return ConvertRotation(referanceRotation*Input.gyro.attitude)*(Quaternion.Inverse (calibrationRotation));
+		return ConvertRotation(referenceRotation*Input.gyro.attitude)*(Quaternion.Inverse (calibrationRotation));
 	}
 	void OnGUI(){
 		
@@ -45,7 +45,7 @@ public class GyroInput : MonoBehaviour {
 		ResetBaseOrientation();
 		UpdateCalibration();
 		RecalculateReferenceRotation();
-		calibrationRotation = ConvertRotation(referanceRotation*Input.gyro.attitude);
+		calibrationRotation = ConvertRotation(referenceRotation*Input.gyro.attitude);
 	}
 	public void UpdateCalibration(){
 		calibration=Input.gyro.attitude;
@@ -55,7 +55,7 @@ public class GyroInput : MonoBehaviour {
 		ResetBaseOrientation();
 		UpdateCalibration();
 		RecalculateReferenceRotation();
-		calibrationRotation = ConvertRotation(referanceRotation*Input.gyro.attitude);
+		calibrationRotation = ConvertRotation(referenceRotation*Input.gyro.attitude);
 	}
 	
 	private Quaternion ConvertRotation(Quaternion q){
@@ -74,6 +74,6 @@ public class GyroInput : MonoBehaviour {
 	}
 	
 	private void RecalculateReferenceRotation(){
-		referanceRotation=Quaternion.Inverse(baseOrientation)*Quaternion.Inverse(calibration);
+		referenceRotation=Quaternion.Inverse(baseOrientation)*Quaternion.Inverse(calibration);
 	}
 }

@@ -244,8 +244,8 @@ public class MainMenuControl : MonoBehaviour {
 		if(PluginManager.manager != null && !Advertisement.IsReady()){
 			if(Time.unscaledTime > (lastReconnectedCheckTime+reconnectionCheckInterval)){
 				lastReconnectedCheckTime = Time.unscaledTime;
-				bool reconnectetFlag = PluginManager.manager.AdAutoConnection();
-				if(reconnectetFlag){
+				bool reconnectedFlag = PluginManager.manager.AdAutoConnection();
+				if(reconnectedFlag){
 					lastAdLoadingNotificationTime = Time.unscaledTime;
 					showingAdNotification = true;
 					advertisementIsReadyFlag = true;

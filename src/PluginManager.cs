@@ -42,9 +42,9 @@ public class PluginManager : MonoBehaviour
         moPubInterstitialAdLoaded = false;
         moPubInterstitialAdLoading = false;
 		DontDestroyOnLoad(gameObject);	//This object is set to be persistent
-		// Must run before the banner branch below, because only SetupPlayerDate sets
+		// Must run before the banner branch below, because only SetupPlayerData sets
 		// playingForTheFirstTime.
-		SetupPlayerDate();	// Recovering player history and options from last game (with a lot of work from playerDate, this is REALLY important to know if user is playing for the first time or not)
+		SetupPlayerData();	// Recovering player history and options from last game (with a lot of work from playerData, this is REALLY important to know if user is playing for the first time or not)
 		
 		if(playingForTheFirstTime)
 			Invoke("CreateBannerAd", 30.0f);	// Create the adBanner
@@ -71,12 +71,12 @@ public class PluginManager : MonoBehaviour
 			GoogleMobileAd.Init();
 
 			// Event propagation
-			GoogleMobileAd.controller.addEventListener("on_interstitial_ad_loaded", OnInterstisialsLoaded);
+			GoogleMobileAd.controller.addEventListener("on_interstitial_ad_loaded", OnInterstitialsLoaded);
 			GoogleMobileAd.controller.addEventListener("on_interstitial_ad_failed_loading", onInterstitialFailedEvent);
 		}
 	}
 	
-	void SetupPlayerDate()		// Setup PlayerSettings or load saved ones.
+	void SetupPlayerData()		// Setup PlayerSettings or load saved ones.
 	{
         const int preCurrentVersion = 100;
         const int currentVersion = 1000;
@@ -293,7 +293,7 @@ public class PluginManager : MonoBehaviour
 	}
 
 	// Interstitial Events
-	public void OnInterstisialsLoaded()
+	public void OnInterstitialsLoaded()
 	{
 		 moPubInterstitialAdLoaded = true;
 	
