@@ -76,7 +76,7 @@ public class MainMenuControl : MonoBehaviour {
 
 	#region Private Variables
 	int i;
-	string param1 = "_Color";
+	string colorProperty = "_Color";
 	Vector3 pointerTargetPos;
 	UIPanel currentPanel,previousPanel;
 	int noOfChapters;
@@ -115,7 +115,7 @@ public class MainMenuControl : MonoBehaviour {
 		}
 
 		for(i=0;i<airplaneMaterials.Length;i++){
-			airplaneMaterials[i].SetColor(param1,new Color(1,1,1));
+			airplaneMaterials[i].SetColor(colorProperty,new Color(1,1,1));
 		}
 
 		// Passing this object makes PlayButtonClick run UpdateChaptersWindow. That reads chapDist,
@@ -153,15 +153,15 @@ public class MainMenuControl : MonoBehaviour {
 
 	void Update(){
 
-		Vector3 forSmoothDamping = Vector3.zero;
-		Vector3 forSmoothDamping2 = Vector3.zero;
+		Vector3 chaptersHolderVelocity = Vector3.zero;
+		Vector3 cameraVelocity = Vector3.zero;
 
 		// Background Texture Scrolling
 		backGroundRenderer.material.SetTextureOffset("_MainTex",backGroundRenderer.material.GetTextureOffset("_MainTex")+new Vector2(backGroundScrollSpeed*Time.unscaledDeltaTime,0));
 		// Aspect Ratio Correction
-		float val = (backGroundTransform.localScale.y*(Screen.width*1.0f)/(Screen.height));
+		float backGroundWidth = (backGroundTransform.localScale.y*(Screen.width*1.0f)/(Screen.height));
 		// The background's width follows its height times the screen aspect ratio.
-		backGroundTransform.localScale = new Vector3(val,backGroundTransform.localScale.y,0);
+		backGroundTransform.localScale = new Vector3(backGroundWidth,backGroundTransform.localScale.y,0);
 
 		// Lower Waves Background Animation
 		float offset = Mathf.Abs(bottomBgAmp*Mathf.Sin(Time.time*bottomBgSpeed));
@@ -169,8 +169,8 @@ public class MainMenuControl : MonoBehaviour {
 		bottomBGWaves.rightAnchor.Set(1,offset+bottomBgAmp);
 
 		// Pointer Movement
-		Vector3 pointerForDamping = Vector3.zero;
-		pointerTransform.localPosition = Vector3.SmoothDamp(pointerTransform.localPosition,pointerTargetPos,ref pointerForDamping,pointerMovementSpeed);
+		Vector3 pointerVelocity = Vector3.zero;
+		pointerTransform.localPosition = Vector3.SmoothDamp(pointerTransform.localPosition,pointerTargetPos,ref pointerVelocity,pointerMovementSpeed);
 
 		// Panel Fader
 		if(previousPanel != null && previousPanel.alpha>0){
@@ -181,7 +181,7 @@ public class MainMenuControl : MonoBehaviour {
 
 		// Chapter Screen Panel
 		// Damping
-		chaptersHolder.localPosition = Vector3.SmoothDamp(chaptersHolder.localPosition,new Vector3(-currentChapter*chapDist,-305,0),ref forSmoothDamping,0.06f);
+		chaptersHolder.localPosition = Vector3.SmoothDamp(chaptersHolder.localPosition,new Vector3(-currentChapter*chapDist,-305,0),ref chaptersHolderVelocity,0.06f);
 
 		// Calculate how fast its moving
 		float currentMovementSpeed = ((chaptersHolder.localPosition - new Vector3(-currentChapter*chapDist,-305,0)).magnitude)/chapDist;
@@ -219,7 +219,7 @@ public class MainMenuControl : MonoBehaviour {
 		}
 
 		// Camera Damping
-		flightCameraTransform.position = Vector3.SmoothDamp(flightCameraTransform.position,new Vector3(currentChapter*100,9.5f,-18),ref forSmoothDamping2,0.05f);
+		flightCameraTransform.position = Vector3.SmoothDamp(flightCameraTransform.position,new Vector3(currentChapter*100,9.5f,-18),ref cameraVelocity,0.05f);
 		// Android Button Press
 		if((Input.GetKeyUp(KeyCode.Escape))){
 			// Exact alpha checks mean the back key is ignored while a fade is in progress.
@@ -605,11 +605,11 @@ public class MainMenuControl : MonoBehaviour {
 
 	public void SetupLanguage(){
 				
-		string temp = PlayerPrefs.GetString("Language");
+		string savedLanguage = PlayerPrefs.GetString("Language");
 		bool languageDefined = false;
 								
 		for(int i=0;i<Localization.knownLanguages.Length;i++){
-			if(temp.Equals(Localization.knownLanguages[i].ToString())){
+			if(savedLanguage.Equals(Localization.knownLanguages[i].ToString())){
 				Localization.language = Localization.knownLanguages[i];
 				languageDefined = true;
 				break;
