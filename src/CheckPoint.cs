@@ -187,8 +187,8 @@ public class CheckPoint : MonoBehaviour
     {
         if (thisTransform)
         {
-            if (checkPointType == CheckPoint.CheckPointType.DistanceEnter ||
-               checkPointType == CheckPoint.CheckPointType.DistanceExit)
+            if (checkPointType == CheckPointType.DistanceEnter ||
+               checkPointType == CheckPointType.DistanceExit)
             {
                 Gizmos.color = (checkPointTriggered) ? Color.red : Color.green;
                 Gizmos.DrawWireSphere(thisTransform.position, distanceTriggerValueInMt);

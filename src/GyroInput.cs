@@ -16,7 +16,7 @@ public class GyroInput : MonoBehaviour {
 		if(manager==null){
 			manager=this;
 			DontDestroyOnLoad(gameObject);
-			if(SystemInfo.supportsGyroscope==true){
+			if(SystemInfo.supportsGyroscope){
 				Input.gyro.enabled=true;
 				Input.gyro.updateInterval=0.015f;
 			}

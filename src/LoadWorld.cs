@@ -10,7 +10,7 @@ public class LoadWorld : MonoBehaviour {
 
         // The first-time text is shown once, then the flag is cleared so later loads show the
         // normal text.
-        if (PluginManager.manager != null && PluginManager.manager.playingForTheFirstTime == true)
+        if (PluginManager.manager != null && PluginManager.manager.playingForTheFirstTime)
         {
             firstTimeText.enabled = true;
             loadingText.enabled = false;
@@ -23,7 +23,7 @@ public class LoadWorld : MonoBehaviour {
     }
     // Use this for initialization
     void Start () {
-        float dAspect = (float)Screen.width / (float)Screen.height;
+        float dAspect = (float)Screen.width / Screen.height;
         // Linear shift of the background with aspect; at 4:3 the offset is 0.22, at 16:9 about
         // -0.004.
         float positionAdjustment = 0.22f + (-0.50399f) * (dAspect - 1.33333f);

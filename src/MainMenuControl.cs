@@ -134,7 +134,7 @@ public class MainMenuControl : MonoBehaviour {
 
 		flightCameraTransform.position = new Vector3(currentChapter*100,9.5f,-18);
 	
-		float aspectRatio = ((float)Screen.width*1.0f)/((float)Screen.height*1.0f);
+		float aspectRatio = (float)Screen.width/Screen.height;
 		// Level spacing widens with aspect ratio. At 4:3 it is 164; at 16:9 (about 1.778) it is
 		// about 164 + 135 * 0.444, roughly 224.
 		float offsetAmount = 164+134.99832f*(aspectRatio-1.333333f);
@@ -159,7 +159,7 @@ public class MainMenuControl : MonoBehaviour {
 		// Background Texture Scrolling
 		backGroundRenderer.material.SetTextureOffset("_MainTex",backGroundRenderer.material.GetTextureOffset("_MainTex")+new Vector2(backGroundScrollSpeed*Time.unscaledDeltaTime,0));
 		// Aspect Ratio Correction
-		float backGroundWidth = (backGroundTransform.localScale.y*(Screen.width*1.0f)/(Screen.height));
+		float backGroundWidth = backGroundTransform.localScale.y*Screen.width/Screen.height;
 		// The background's width follows its height times the screen aspect ratio.
 		backGroundTransform.localScale = new Vector3(backGroundWidth,backGroundTransform.localScale.y,0);
 
@@ -261,7 +261,7 @@ public class MainMenuControl : MonoBehaviour {
 				advertisementIsReadyFlag = false; // Ensures this is done only once per notification
 				// Backdating by 7 s means the dialog closes 3 s after an ad becomes ready instead
 				// of 10 s after it opened; the flag makes this happen only once per dialog.
-				lastAdLoadingNotificationTime = Time.unscaledTime-(7);
+				lastAdLoadingNotificationTime = Time.unscaledTime-7;
 			}
 			if(Time.unscaledTime > (lastAdLoadingNotificationTime+10)){
 				showingAdNotification = false;
@@ -487,7 +487,7 @@ public class MainMenuControl : MonoBehaviour {
 		}
 		// This snaps straight to the target so the damping in Update does not animate from the old
 		// position.
-		chaptersHolder.transform.localPosition = new Vector3(-currentChapter*chapDist,-305,0);
+		chaptersHolder.localPosition = new Vector3(-currentChapter*chapDist,-305,0);
 		UpdateChapterNavigation();
 	}
 
@@ -609,7 +609,7 @@ public class MainMenuControl : MonoBehaviour {
 		bool languageDefined = false;
 								
 		for(int i=0;i<Localization.knownLanguages.Length;i++){
-			if(savedLanguage.Equals(Localization.knownLanguages[i].ToString())){
+			if(savedLanguage.Equals(Localization.knownLanguages[i])){
 				Localization.language = Localization.knownLanguages[i];
 				languageDefined = true;
 				break;
@@ -626,12 +626,11 @@ public class MainMenuControl : MonoBehaviour {
 	public void SettingsLanguageButtonClick(){
 		
 		string language = Localization.language;
-		language = language.ToString();
 		
 		// This compares against the value captured before the loop, so a match advances only one
 		// step. The last language wraps to the first.
 		for(int i=0;i<Localization.knownLanguages.Length;i++){
-			if(language.Equals(Localization.knownLanguages[i].ToString())){
+			if(language.Equals(Localization.knownLanguages[i])){
 				if((i+1)>=Localization.knownLanguages.Length){
 					Localization.language = Localization.knownLanguages[0];
 				}else{
@@ -639,7 +638,7 @@ public class MainMenuControl : MonoBehaviour {
 				}
 			}
 		}
-		PlayerPrefs.SetString("Language",Localization.language.ToString());
+		PlayerPrefs.SetString("Language",Localization.language);
 		PlayerPrefs.Save();
 		
 		UpdateLanguageLabel();

@@ -173,7 +173,7 @@ public class PluginManager : MonoBehaviour
 		{
 			if(PlayerPrefs.GetInt("AdsEnabled") == 1)
 			{
-				if(levelWin == true)
+				if(levelWin)
 				{
 					interstitialCounter++;
 					interstitialCounter++;
